@@ -1,0 +1,95 @@
+using torneTec.SystemDesk.Core.Enumerations;
+
+namespace torneTec.SystemDesk.Core.Messages
+{
+    /// <summary>
+    /// "Standard" warning message to be used by 3rd-party modules.
+    /// </summary>
+    public class WarningMessage : RawMessage
+    {
+        /// <summary>
+        /// Warning with code 1040 and no parameters.
+        /// </summary>
+        public WarningMessage()
+            : base(Severity.Warning)
+        {
+            this.ModuleName = "Core";
+            this.MainModuleNumber = 100;
+            this.SubModuleNumber = 100;
+            this.MessageCode = 1040;
+            this.DialogFormat = DialogFormat.OK;
+        }
+
+        /// <summary>
+        /// Constructor for message initializations with text, displayed as message parameter.
+        /// This text overwrites the internal message text placeholder.
+        /// </summary>
+        /// <param name="messageText">The message text (parameter 1)</param>
+        public WarningMessage(string messageText)
+            : base(Severity.Warning)
+        {
+            this.ModuleName = "Core";
+            this.MainModuleNumber = 100;
+            this.SubModuleNumber = 100;
+            this.MessageCode = 1040;
+            this.DialogFormat = DialogFormat.OK;
+
+            AddParameter(messageText);
+        }
+
+        /// <summary>
+        /// Constructor for message initializations with text, displayed as message parameter.
+        /// This text overwrites the internal message text placeholder.
+        /// </summary>
+        /// <param name="messageText">Message text (parameter 1)</param>
+        /// <param name="linkInfo">The link info.</param>
+        public WarningMessage(string messageText, string linkInfo)
+            : base(Severity.Warning)
+        {
+            this.ModuleName = "Core";
+            this.MainModuleNumber = 100;
+            this.SubModuleNumber = 100;
+            this.MessageCode = 1040;
+            this.DialogFormat = DialogFormat.OK;
+
+            AddParameter(messageText, linkInfo);
+        }
+
+        /// <summary>
+        /// Constructor for message initializations with text and DialogFormat, displayed as message parameter.
+        /// This text overwrites the internal message text placeholder.
+        /// </summary>
+        /// <param name="dialogFormat">Dialog format (buttons) of the message dialog.</param>
+        /// <param name="messageText">Message text (parameter 1)</param>
+        public WarningMessage(DialogFormat dialogFormat, string messageText)
+            : base(Severity.Warning)
+        {
+            this.ModuleName = "Core";
+            this.MainModuleNumber = 100;
+            this.SubModuleNumber = 100;
+            this.MessageCode = 1040;
+            this.DialogFormat = dialogFormat;
+
+            AddParameter(messageText);
+        }
+
+        /// <summary>
+        /// Constructor for message initializations with text, DialogFormat and LinkInfo, displayed as message parameter.
+        /// This text overwrites the internal message text placeholder.
+        /// </summary>
+        /// <param name="dialogFormat">Dialog format (buttons) of the message dialog.</param>
+        /// <param name="messageText">Message text (parameter 1)</param>
+        /// <param name="linkInfo">Link Info string.</param>
+        public WarningMessage(DialogFormat dialogFormat, string messageText, string linkInfo)
+            : base(Severity.Warning)
+        {
+            this.ModuleName = "Core";
+            this.MainModuleNumber = 100;
+            this.SubModuleNumber = 100;
+            this.MessageCode = 1040;
+            this.DialogFormat = dialogFormat;
+
+            AddParameter(messageText, linkInfo);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace torneTec.SystemDesk.Core
+{
+    /// <summary>
+    /// Parameterless callback with no return value.
+    /// </summary>
+    public delegate void VoidVoidDelegate();
+}
