@@ -9,7 +9,6 @@ using torneTec.SystemDesk.Core.Properties;
 using System.ComponentModel;
 using System.IO;
 using torneTec.Common.MessageHandler;
-using torneTec.Common.MessageHandler.Controlling;
 
 using System.Xml.Schema;
 using System.Xml.Serialization;

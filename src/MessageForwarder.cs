@@ -15,6 +15,7 @@ using torneTec.SystemDesk.Core.Special;
 using torneTec.SystemDesk.Core.Properties;
 using HandlerDialogResultCode = torneTec.Common.MessageHandler.DialogResultCode;
 using HandlerSeverity = torneTec.Common.MessageHandler.Severity;
+using HandlerDialogFormat = torneTec.Common.MessageHandler.DialogFormat;
 using HandlerParameterListItem = torneTec.Common.MessageHandler.ParameterListItem;
 using IHandlerParameterListItem = torneTec.Common.MessageHandler.IParameterListItem;
 
@@ -399,8 +400,8 @@ namespace torneTec.SystemDesk.Core
                 moduleName = applicationModuleName;
             }
 
-            IMessage currentMessage = messageHandler.SubmitChildMessage(message.MessageCode, message.Severity,
-                message.DialogFormat, ConvertIParameterList(message.Parameters), parent, mainModuleNumber,
+            IMessage currentMessage = messageHandler.SubmitChildMessage(message.MessageCode, (HandlerSeverity)message.Severity,
+                (HandlerDialogFormat)message.DialogFormat, ConvertIParameterList(message.Parameters), parent, mainModuleNumber,
                 subModuleNumber, moduleName);
             // A top-level, non-log-file message becomes the new root. RemoveContext then pops it
             // again, so it does not stay as the context for later submissions.

@@ -12,6 +12,8 @@ using torneTec.SystemDesk.Core.Properties;
 
 namespace torneTec.SystemDesk.Core.Internal
 {
+	using Severity = torneTec.Common.MessageHandler.Severity;
+
 	/// <summary>
 	/// Shows the shared message history in a message browser, newest first, with a user-adjustable
 	/// number of root messages shown and severity filters for the child entries.

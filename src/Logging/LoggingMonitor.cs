@@ -16,7 +16,7 @@ namespace torneTec.SystemDesk.Core.Logging
         /// </summary>
         public static ILoggingMonitor GetInstance<T>(string useCaseID) where T : LoggingMonitor, new()
         {
-            var loggingHelperT = LoggingHelper<T>.GetCurrentLoggingHelper();
+            ILoggingHelper loggingHelperT = LoggingHelper<T>.GetCurrentLoggingHelper();
             var monitor = new T();
             if (null != loggingHelperT)
             {
@@ -35,7 +35,7 @@ namespace torneTec.SystemDesk.Core.Logging
         /// </summary>
         public static ILoggingMonitor GetInstance<T>(string useCaseID, bool useLogging) where T : LoggingMonitor, new()
         {
-            var loggingHelperT = LoggingHelper<T>.GetCurrentLoggingHelper();
+            ILoggingHelper loggingHelperT = LoggingHelper<T>.GetCurrentLoggingHelper();
             var monitor = new T();
             if (null != loggingHelperT)
             {
