@@ -156,6 +156,7 @@ namespace torneTec.SystemDesk.Core.Internal
 			this.messageBrowser.ShowHelpButton = true;
 			this.messageBrowser.BrowserMessagesCleared += browserMessagesClearedEventHandler;
 			this.messageBrowser.SetFilter(DoFilterMessage);
+			this.messageBrowser.UserControl.KeyDown += this.MessageBrowserControl_KeyDown;
 						
 			// An increment of 0 only brings the buttons and the label up to date, with the current
 			// length.

@@ -240,7 +240,7 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
                 if (code == message.DefaultButton)
                 {
                     AcceptButton = button;
-                    ActiveControl = button;
+                    Shown += (sender, e) => button.Focus();
                 }
             }
             if (productInfo.HasHelp(message))
@@ -287,6 +287,7 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
             this.productInfo = productInfo;
             roots.AddRange(messages);
             tree.NodeMouseClick += OnNodeMouseClick;
+            tree.KeyDown += (sender, e) => OnKeyDown(e);
             tree.AfterSelect += (sender, e) => helpButton.Enabled = e.Node.Tag is IMessage && productInfo.HasHelp((IMessage)e.Node.Tag);
             helpButton.Click += (sender, e) => productInfo.RaiseHelpClick((IMessage)tree.SelectedNode.Tag);
             Controls.Add(tree);
