@@ -107,6 +107,10 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
                 mainModuleNumber, subModuleNumber, moduleName);
             productInfo.WriteLog(string.Format("{0:s} {1} {2}: {3}", DateTime.Now, message.Identifier, moduleName,
                 ProductInformation.TextOf(message)));
+            if (parent != null)
+            {
+                productInfo.RaiseChildAdded();
+            }
             return message;
         }
 
@@ -209,6 +213,17 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
             }
         }
 
+        /// <summary>Raised when a message gets a child, so that browsers show it.</summary>
+        internal event EventHandler ChildAdded;
+
+        internal void RaiseChildAdded()
+        {
+            if (ChildAdded != null)
+            {
+                ChildAdded(this, EventArgs.Empty);
+            }
+        }
+
         internal void RaiseLinkClick(IMessage message, IParameterListItem parameter, int x, int y)
         {
             if (LinkClick != null)
@@ -292,7 +307,26 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
             helpButton.Click += (sender, e) => productInfo.RaiseHelpClick((IMessage)tree.SelectedNode.Tag);
             Controls.Add(tree);
             Controls.Add(helpButton);
+            productInfo.ChildAdded += OnChildAdded;
             ApplyFilter();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            productInfo.ChildAdded -= OnChildAdded;
+            base.Dispose(disposing);
+        }
+
+        private void OnChildAdded(object sender, EventArgs e)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action(ApplyFilter));
+            }
+            else
+            {
+                ApplyFilter();
+            }
         }
 
         public event EventHandler<EventArgs> BrowserMessagesCleared;
