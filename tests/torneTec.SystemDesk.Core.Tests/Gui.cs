@@ -41,6 +41,7 @@ internal static class Gui
     /// <summary>
     /// Points the help folder of the installation (HKLM LocationMap value named by the installation
     /// GUID) at a folder of the tests, as an installer would; EnvironmentManager keeps the first.
+    /// The folder starts without the two fallback documents.
     /// </summary>
     internal static string HelpFolder
     {
@@ -48,6 +49,8 @@ internal static class Gui
         {
             string folder = Path.Combine(Path.GetTempPath(), "coretests", "help");
             Directory.CreateDirectory(folder);
+            File.Delete(Path.Combine(folder, "SystemDesk4xReference.chm"));
+            File.Delete(Path.Combine(folder, "torneTecHelpDesk.chm"));
             Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\torneTec\HelpDesk\LocationMap",
                 EnvironmentManager.InstallationSetInstanceGUID, folder);
             Assert.Equal(folder, EnvironmentManager.HelpFilePath);

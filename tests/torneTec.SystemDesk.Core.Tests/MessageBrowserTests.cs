@@ -168,7 +168,6 @@ public class MessageBrowserTests
     public void TheHelpButtonAndF1ShowTheBrowserHelp()
     {
         string reference = Path.Combine(Gui.HelpFolder, "SystemDesk4xReference.chm");
-        File.Delete(reference);
         using (Gui.Forwarder())
         using (Form form = new Form())
         {
