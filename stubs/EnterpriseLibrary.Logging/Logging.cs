@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Xml;
 using System.Xml.XPath;
 
@@ -138,7 +137,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging.TraceListeners
     public class XmlTraceListener : XmlWriterTraceListener
     {
         public XmlTraceListener(string filename)
-            : base(new StreamWriter(filename, true))
+            : base(filename)
         {
         }
 
