@@ -379,14 +379,12 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
 
         public void ApplyFilter()
         {
-            tree.BeginUpdate();
             tree.Nodes.Clear();
             foreach (IMessage root in roots)
             {
                 AddNode(tree.Nodes, root, 0);
             }
             tree.ExpandAll();
-            tree.EndUpdate();
         }
 
         private void AddNode(TreeNodeCollection nodes, IMessage message, int level)
