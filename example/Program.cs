@@ -5,6 +5,8 @@ using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.MessageHelper;
 using torneTec.SystemDesk.Core.Special;
 
+[assembly: SDApplication]
+
 namespace DeskSample
 {
     /// <summary>

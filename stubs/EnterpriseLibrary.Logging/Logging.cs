@@ -41,7 +41,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
                 LogSource source;
                 if (traceSources.TryGetValue(category, out source))
                 {
-                    source.TraceData(entry.Severity, entry.EventId, entry);
+                    source.TraceData(entry.Severity, 0, entry);
                 }
             }
         }
@@ -88,7 +88,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
         {
             Categories = new List<string>();
             ExtendedProperties = new Dictionary<string, object>();
-            TimeStamp = DateTime.UtcNow;
         }
 
         public ICollection<string> Categories { get; private set; }
@@ -96,8 +95,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
         public Guid? RelatedActivityId { get; set; }
         public string Message { get; set; }
         public TraceEventType Severity { get; set; }
-        public int EventId { get; set; }
-        public DateTime TimeStamp { get; private set; }
         public IDictionary<string, object> ExtendedProperties { get; private set; }
 
         /// <summary>The entry as an XML element, the payload of the XML trace listener.</summary>
@@ -108,7 +105,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
             document.AppendChild(root);
             Add(root, "Message", Message);
             Add(root, "Categories", string.Join(",", Categories));
-            Add(root, "TimeStamp", TimeStamp.ToString("o"));
             Add(root, "ActivityId", ActivityId.ToString("B"));
             Add(root, "RelatedActivityId", RelatedActivityId.HasValue ? RelatedActivityId.Value.ToString("B") : string.Empty);
             XmlElement properties = document.CreateElement("ExtendedProperties");

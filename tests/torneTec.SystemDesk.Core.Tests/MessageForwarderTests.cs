@@ -60,7 +60,7 @@ public class MessageForwarderTests
         using (Gui.Forwarder())
         {
             Assert.Contains("(7,8,9)", MessageForwarder.GetMessageText(own));
-            Assert.Contains("KeyNotFoundException", MessageForwarder.GetMessageText(new InfoMessage()));
+            Assert.Contains("KeyNotFoundException", MessageForwarder.GetMessageText(new InfoMessage("x") { MessageCode = 4711 }));
         }
     }
 
