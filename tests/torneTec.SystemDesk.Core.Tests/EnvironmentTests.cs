@@ -12,24 +12,6 @@ public class EnvironmentTests
 {
     private static readonly string InstallationFile = Path.Combine(EnvironmentManager.ApplicationRoot, "InstallationSet", "Info", "InstallationSetInstance.xml");
 
-    /// <summary>
-    /// Runs the callback in a fresh application domain, so that EnvironmentManager reads everything
-    /// anew, and returns what the callback stored with SetData.
-    /// </summary>
-    private static object InNewDomain(CrossAppDomainDelegate callback)
-    {
-        AppDomain domain = AppDomain.CreateDomain("environment", null, AppDomain.CurrentDomain.SetupInformation);
-        try
-        {
-            domain.DoCallBack(callback);
-            return domain.GetData("result");
-        }
-        finally
-        {
-            AppDomain.Unload(domain);
-        }
-    }
-
     [Fact]
     public void InstallationDataGivesNameGuidAndVersions()
     {
@@ -81,7 +63,7 @@ public class EnvironmentTests
             {
                 File.WriteAllText(InstallationFile, content);
             }
-            Assert.Equal(expected, InNewDomain(ReadWithBoxes));
+            Assert.Equal(expected, Gui.InNewDomain(ReadWithBoxes));
         }
         finally
         {
@@ -114,9 +96,9 @@ public class EnvironmentTests
         try
         {
             Environment.SetEnvironmentVariable("TORNETEC_PYTHON25", "/opt/python25");
-            Assert.Equal("/opt/python25", InNewDomain(ReadPython));
+            Assert.Equal("/opt/python25", Gui.InNewDomain(ReadPython));
             Environment.SetEnvironmentVariable("TORNETEC_PYTHON25", null);
-            Assert.Equal(EnvironmentManager.ApplicationRoot, InNewDomain(ReadPython));
+            Assert.Equal(EnvironmentManager.ApplicationRoot, Gui.InNewDomain(ReadPython));
         }
         finally
         {
@@ -148,7 +130,7 @@ public class EnvironmentTests
             Assert.Same(typeof(EnvironmentTests), EnvironmentManager.ApplicationType);
 
             string personal = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "DeskSample");
-            Assert.Equal(personal + ";" + personal + ";EnvironmentTests", InNewDomain(InitializeOnTheDesktop));
+            Assert.Equal(personal + ";" + personal + ";EnvironmentTests", Gui.InNewDomain(InitializeOnTheDesktop));
         }
         finally
         {
@@ -222,7 +204,7 @@ public class EnvironmentTests
     public void RegistryLookupsReportMissingValues()
     {
         Assert.Equal(Gui.HelpFolder, EnvironmentManager.HelpFilePath);
-        Assert.Equal("null | Text File Is Not Found", InNewDomain(ReadHelpPathWithoutRegistryValue));
-        Assert.Equal("null | Text File Is Not Found", InNewDomain(ReadLicensePath));
+        Assert.Equal("null | Text File Is Not Found", Gui.InNewDomain(ReadHelpPathWithoutRegistryValue));
+        Assert.Equal("null | Text File Is Not Found", Gui.InNewDomain(ReadLicensePath));
     }
 }

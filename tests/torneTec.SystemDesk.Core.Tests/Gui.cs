@@ -58,6 +58,24 @@ internal static class Gui
         }
     }
 
+    /// <summary>
+    /// Runs the callback in a fresh application domain, where the library's static state starts
+    /// anew, and returns what the callback stored with SetData under "result".
+    /// </summary>
+    internal static object InNewDomain(CrossAppDomainDelegate callback, string name = "tests")
+    {
+        AppDomain domain = AppDomain.CreateDomain(name, null, AppDomain.CurrentDomain.SetupInformation);
+        try
+        {
+            domain.DoCallBack(callback);
+            return domain.GetData("result");
+        }
+        finally
+        {
+            AppDomain.Unload(domain);
+        }
+    }
+
     internal static T Find<T>(Control root, string name) where T : Control
     {
         return (T)root.Controls.Find(name, true).First();

@@ -306,21 +306,13 @@ public class MessageForwarderTests
     [Fact]
     public void AFailedConnectIsSilentInBatchModeAndFinal()
     {
-        AppDomain domain = AppDomain.CreateDomain("forwarder", null, AppDomain.CurrentDomain.SetupInformation);
-        try
+        object initialized = Gui.InNewDomain(() =>
         {
-            domain.DoCallBack(() =>
-            {
-                CommandLineManager.BatchMode = true;
-                MessageForwarder.Initialize(100, 100, "bad\0name", "1.0");
-                MessageForwarder.Initialize(100, 100, "CoreTests", "1.0");
-                AppDomain.CurrentDomain.SetData("initialized", MessageForwarder.CreateMessageBrowserControl() != null);
-            });
-            Assert.False((bool)domain.GetData("initialized"));
-        }
-        finally
-        {
-            AppDomain.Unload(domain);
-        }
+            CommandLineManager.BatchMode = true;
+            MessageForwarder.Initialize(100, 100, "bad\0name", "1.0");
+            MessageForwarder.Initialize(100, 100, "CoreTests", "1.0");
+            AppDomain.CurrentDomain.SetData("result", MessageForwarder.CreateMessageBrowserControl() != null);
+        });
+        Assert.False((bool)initialized);
     }
 }

@@ -44,16 +44,7 @@ public class ThreadingTests
     [Fact]
     public void MainThreadInvokerMarshalsToTheUiThreadInSystemDesk()
     {
-        AppDomain domain = AppDomain.CreateDomain("SystemDesk tests", null, AppDomain.CurrentDomain.SetupInformation);
-        try
-        {
-            domain.DoCallBack(MarshalInSystemDeskDomain);
-            Assert.Equal("marshalled", (string)domain.GetData("result"));
-        }
-        finally
-        {
-            AppDomain.Unload(domain);
-        }
+        Assert.Equal("marshalled", Gui.InNewDomain(MarshalInSystemDeskDomain, "SystemDesk tests"));
     }
 
     private static void MarshalInSystemDeskDomain()

@@ -95,15 +95,7 @@ public class UnhandledExceptionTests
     [Fact]
     public void InitMakesWindowsFormsRethrowBeforeAnyControlExists()
     {
-        AppDomain domain = AppDomain.CreateDomain("init", null, AppDomain.CurrentDomain.SetupInformation);
-        try
-        {
-            domain.DoCallBack(UnhandledExceptionFilter.Init);
-        }
-        finally
-        {
-            AppDomain.Unload(domain);
-        }
+        Assert.Null(Gui.InNewDomain(UnhandledExceptionFilter.Init));
     }
 
     [Fact]
