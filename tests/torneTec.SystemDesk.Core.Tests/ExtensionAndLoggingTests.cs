@@ -101,8 +101,8 @@ public class ExtensionLoaderTests
 
         Lazy<IGreeter, IGreeterMetadata> lazy = ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Plugins").First();
         List<KeyValuePair<IGreeter, IGreeterMetadata>> values = ExtensionLoader.LoadExtensionValues<IGreeter, IGreeterMetadata>("Plugins").ToList();
-        Assert.Equal(new[] { "de", "en" }, values.Select(v => v.Key is GermanGreeter ? v.Value.Language : v.Value.Language).OrderBy(l => l));
-        Assert.Equal(new[] { "de", "en" }, values.Select(v => v.Key.Greet() == "hallo" ? "de" : "en").OrderBy(l => l));
+        Assert.Equal(new[] { "de", "en" }, values.Select(v => v.Value.Language).OrderBy(l => l));
+        Assert.All(values, v => Assert.Equal(v.Value.Language == "de" ? "hallo" : "hello", v.Key.Greet()));
         Assert.Equal(2, ExtensionLoader.LoadExtensionValues<IGreeter, IGreeterMetadata>(new List<string> { null, "Plugins" }).Count());
         Assert.DoesNotContain(values, v => ReferenceEquals(v.Key, lazy.Value));
     }

@@ -106,7 +106,7 @@ public class MessageForwarderTests
             Assert.True(int.Parse(MessageForwarder.CreateRootContextMessage().MessageText.Trim('[', ']')) > counter);
 
             SubmittedMessageAdapter level1 = new InfoMessage("level 1").Submit().SetAsContext();
-            Assert.Same(root.SubmittedMessage.Parent == null ? MessageForwarder.GetContextMessage().SubmittedMessage : null, level1.SubmittedMessage);
+            Assert.Same(level1.SubmittedMessage, MessageForwarder.GetContextMessage().SubmittedMessage);
             SubmittedMessageAdapter level2 = new ErrorMessage("level 2").Submit().SetAsContext();
             Assert.Same(level1.SubmittedMessage, level2.Parent.SubmittedMessage);
             Assert.Same(level2.SubmittedMessage, new WarningMessage("in level 2").Submit().Parent.SubmittedMessage);
