@@ -1,4 +1,6 @@
-// Stand-in for the maker's message handler: the event arguments of link and help clicks.
+// Stand-in for the maker's message handler: the event arguments of link and help clicks
+// (torneTec.Common.MessageHandler.MessageClient) and the exception raised when the message service
+// cannot be connected (torneTec.Common.MessageHandler.Exceptions.MessageServiceConnectException).
 using System;
 using torneTec.Common.MessageHandler;
 
