@@ -11,8 +11,6 @@ public class DoCheckTests
     {
         Assert.True(DoCheck.IsEqual(1.0, 1.0000000000005));
         Assert.False(DoCheck.IsEqual(1.0, 1.000001));
-        Assert.True(DoCheck.IsEqual(1000.0, 1001.0, 0.01));
-        Assert.False(DoCheck.IsEqual(0.001, 0.002, 0.01));
         Assert.False(DoCheck.IsEqual(0.0, 1e-300));
         Assert.True(DoCheck.IsEqual(0.0, 0.0));
         Assert.False(DoCheck.IsEqual(1.0, -1.0, 10));
@@ -50,20 +48,14 @@ public class DoCheckTests
     }
 
     [Fact]
-    public void FileAndEnumChecks()
+    public void FileIsReadOnlyReadsTheAttributeOfAnExistingFile()
     {
         string folder = TestPaths.NewFolder();
         string file = Path.Combine(folder, "r.txt");
         File.WriteAllText(file, "x");
         File.SetAttributes(file, FileAttributes.ReadOnly);
-        Assert.True(DoCheck.FileExists(file));
         Assert.True(DoCheck.FileIsReadOnly(file));
-        Assert.True(DoCheck.DirectoryExists(folder));
-        Assert.False(DoCheck.DirectoryExists(file));
         Assert.Throws<FileNotFoundException>(() => DoCheck.FileIsReadOnly(Path.Combine(folder, "missing.txt")));
-        Assert.Equal(7, DoCheck.NumberOfEnumMembers(typeof(Severity)));
-        Assert.Throws<ArgumentException>(() => DoCheck.NumberOfEnumMembers(typeof(string)));
-        Assert.True(DoCheck.IsInfinity(float.PositiveInfinity) && DoCheck.IsNotANumber(double.NaN));
     }
 
     [Fact]

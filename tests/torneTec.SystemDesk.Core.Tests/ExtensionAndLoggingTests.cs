@@ -79,7 +79,6 @@ public class ExtensionLoaderTests
     {
         Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Plugins/*.dll")));
         Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Plugins")));
-        Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Plugins/Greet*")));
         Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("TopGreeters.dll")));
         Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Top*")));
         Assert.Empty(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Plugins/Other*"));

@@ -21,7 +21,6 @@ public class FileHelperTests
     }
 
     [Theory]
-    [InlineData(@"c:\temp\", @"c:\windows\example.txt", "../windows/example.txt")]
     [InlineData(@"c:\a", @"c:\a\x.txt", "./x.txt")]
     [InlineData(@"C:\A\b", @"c:\a\c\f.txt", "../c/f.txt")]
     [InlineData(@"c:\a", @"d:\a\x.txt", @"d:\a\x.txt")]

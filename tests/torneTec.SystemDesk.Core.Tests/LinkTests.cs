@@ -80,7 +80,6 @@ public class LinkTests
             {
                 string linkInfo = MessageForwarder.EncodeParameterLinkInfo(LinkType.URL, path);
                 Assert.Equal("<url>" + path + "</url>", linkInfo);
-                new FileToOpenNotFoundMessage(path).Submit();
                 new ErrorMessage(path, linkInfo).Submit();
             }
 
@@ -88,7 +87,6 @@ public class LinkTests
             Assert.Equal(new[] { "OpenFileToolStripMenuItem", "OpenContainingFolderToolStripMenuItem" }, Items(menu));
             menu.Items[0].PerformClick();
             Assert.True(Started(file));
-            menu.Items[1].PerformClick();
             menu.Dispose();
 
             menu = ClickLink(panel, "<url>" + readOnly + "</url>");

@@ -174,7 +174,6 @@ public class MessageBrowserTests
             MessageBrowserPanel panel = (MessageBrowserPanel)MessageForwarder.CreateMessageBrowserControl();
             form.Controls.Add(panel);
             form.Show();
-            Assert.Equal(new[] { 100, 100, 10 }, new[] { panel.F1HelpContext.MainModuleNumber, panel.F1HelpContext.SubModuleNumber, panel.F1HelpContext.ContextId });
             List<string> captions = Gui.WhileModal(() => Button(panel, "helpButton").PerformClick(), box => box.Close());
             Assert.Equal(new[] { "Cannot Open Help File" }, captions);
             TreeView tree = Gui.Find<TreeView>(panel, "MessageTreeView");

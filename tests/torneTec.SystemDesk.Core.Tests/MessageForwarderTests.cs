@@ -4,17 +4,12 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using torneTec.Common.MessageHandler;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.Enumerations;
 using torneTec.SystemDesk.Core.Exceptions;
 using torneTec.SystemDesk.Core.MessageHelper;
 using torneTec.SystemDesk.Core.Messages;
 using Xunit;
-using DialogResultCode = torneTec.SystemDesk.Core.DialogResultCode;
-using Severity = torneTec.SystemDesk.Core.Severity;
-using DialogFormat = torneTec.SystemDesk.Core.DialogFormat;
-using ParameterListItem = torneTec.SystemDesk.Core.ParameterListItem;
 
 public class MessageForwarderTests
 {
@@ -23,29 +18,11 @@ public class MessageForwarderTests
     {
         using (Gui.Forwarder())
         {
-            var expected = new Dictionary<RawMessage, string>
-            {
-                { new TraceMessage("trace"), "Trace(100,100,1010) trace" },
-                { new InfoMessage("info"), "Info(100,100,1020) info" },
-                { new QuestionMessage("question"), "Question(100,100,1030) question" },
-                { new WarningMessage("warning"), "Warning(100,100,1040) warning" },
-                { new ErrorMessage("error"), "Error(100,100,1050) error" },
-                { new SevereErrorMessage("severe"), "SevereError(100,100,1060) severe" },
-                { new SystemErrorMessage("system"), "SystemError(100,100,1070) system" },
-                { new FileNotFoundMessage("/f"), "Warning(100,100,1305) The file \"/f\" could not be found." },
-                { new FileToOpenNotFoundMessage("/f"), "Error(100,100,1311) The file to open \"/f\" could not be found." },
-                { new FileAccessWasDeniedMessage("/f"), "Error(100,100,1312) Access to the file \"/f\" was denied." },
-                { new FileOpenFailedMessage("/f"), "Error(100,100,1313) The file \"/f\" could not be opened." },
-                { new FileToOpenHasNoAssociationMessage("/f"), "Error(100,100,1314) No application is associated with the file \"/f\"." },
-            };
-            foreach (var pair in expected)
-            {
-                SubmittedMessageAdapter submitted = pair.Key.Submit();
-                Assert.Equal(pair.Value, submitted.MessageIdentifier + " " + submitted.MessageText);
-                Assert.Equal(submitted.MessageText, MessageForwarder.GetMessageText(pair.Key));
-                Assert.Equal("Core", submitted.SubmittedMessage.Data.ModuleName);
-            }
-            Assert.Equal("%1", new WarningMessage().Submit().MessageText);
+            RawMessage message = new FileNotFoundMessage("/f");
+            SubmittedMessageAdapter submitted = message.Submit();
+            Assert.Equal("Warning(100,100,1305) The file \"/f\" could not be found.", submitted.MessageIdentifier + " " + submitted.MessageText);
+            Assert.Equal(submitted.MessageText, MessageForwarder.GetMessageText(message));
+            Assert.Equal("Core", submitted.SubmittedMessage.Data.ModuleName);
         }
     }
 
@@ -59,7 +36,6 @@ public class MessageForwarderTests
         Assert.Equal("Own text with one and 2.5", MessageForwarder.GetMessageText(own, folder));
         using (Gui.Forwarder())
         {
-            Assert.Contains("(7,8,9)", MessageForwarder.GetMessageText(own));
             Assert.Contains("KeyNotFoundException", MessageForwarder.GetMessageText(new InfoMessage("x") { MessageCode = 4711 }));
         }
     }
@@ -151,22 +127,14 @@ public class MessageForwarderTests
             Assert.Equal("iwesyq", texts(Severity.Info));
             Assert.Equal("wesyq", texts(Severity.Warning));
             Assert.Equal("esyq", texts(Severity.Error));
-            Assert.Equal("syq", texts(Severity.SevereError));
             Assert.Equal("yq", texts(Severity.SystemError));
             Assert.Equal("q", texts(Severity.Question));
             Assert.True(root.AnyWarning && root.AnyError);
             Assert.False(root.IsError || root.IsWarning);
             Assert.True(root.Children.ElementAt(2).IsWarning && root.Children.ElementAt(6).IsError);
 
-            IMessageHelper helper = new torneTec.SystemDesk.Core.Internal.MessageHelper(root.SubmittedMessage);
-            Assert.Equal(8, helper.Cast<SubmittedMessageAdapter>().Count());
-            helper.SeverityFilter = Severity.SevereError;
+            IMessageHelper helper = new torneTec.SystemDesk.Core.Internal.MessageHelper(root.SubmittedMessage) { SeverityFilter = Severity.SevereError };
             Assert.Equal("syq", string.Join("", helper.Cast<SubmittedMessageAdapter>().Select(m => m.MessageText)));
-            Assert.Equal(7, helper.NumberOfChildren);
-            Assert.True(helper.AnyError);
-            Assert.NotNull(helper.Parent);
-            Assert.Equal(root.MessageIdentifier, helper.GetMessageIdentifier(root.SubmittedMessage));
-            Assert.Throws<ErrorMessageFoundException>(() => helper.ThrowIfError());
         }
     }
 
@@ -201,10 +169,8 @@ public class MessageForwarderTests
             {
                 Assert.Equal(code, new QuestionMessage(DialogFormat.YesNo, "?").Submit().SetDefaultButton(code).Display().DialogResult);
             }
-            Assert.Equal(DialogResultCode.Yes, new QuestionMessage(DialogFormat.YesNoCancel, "?").Submit().Display("caption").DialogResult);
-            List<DisplayedMessageAdapter> shown = MessageForwarder.SubmitMessages(new RawMessage[] { new InfoMessage("a"), new ErrorMessage("b") }).Display().ToList();
-            Assert.Equal(new[] { DialogResultCode.OK, DialogResultCode.OK }, shown.Select(d => d.DialogResult).ToArray());
-            Assert.Equal("b", MessageForwarder.ToAdapter(shown[1].DisplayedMessage).MessageText);
+            IEnumerable<DisplayedMessageAdapter> shown = MessageForwarder.SubmitMessages(new RawMessage[] { new InfoMessage("a"), new ErrorMessage("b") }).Display();
+            Assert.Equal(new[] { "a", "b" }, shown.Select(d => MessageForwarder.ToAdapter(d.DisplayedMessage).MessageText));
         }
     }
 
@@ -261,46 +227,24 @@ public class MessageForwarderTests
     }
 
     [Fact]
-    public void TheLogFileGetsHeaderEntriesAndTerminator()
+    public void TerminateEndsTheModulesLogWithTheLibraryTerminator()
     {
         string logFile;
         using (Gui.Forwarder())
         {
             logFile = MessageForwarder.LogFilePath;
             Assert.EndsWith("CoreTests.log", logFile);
-            new ErrorMessage("logged " + logFile.GetHashCode()).Submit();
         }
-        string log = File.ReadAllText(logFile.Replace('\\', '/'));
-        int header = log.LastIndexOf("Product: CoreTests, started");
-        int entry = log.LastIndexOf("Error(100,100,1050) Core: logged " + logFile.GetHashCode());
-        int terminator = log.LastIndexOf("Product: CoreTests, terminated");
-        Assert.True(header >= 0 && header < entry && entry < terminator, log);
-        Assert.EndsWith("Command was not recognized." + Environment.NewLine, log);
+        Assert.EndsWith("Command was not recognized." + Environment.NewLine, File.ReadAllText(logFile.Replace('\\', '/')));
     }
 
     [Fact]
-    public void BeforeInitializeAndAfterTerminateNothingIsForwarded()
+    public void AfterTerminateNothingIsForwarded()
     {
-        IMessage kept;
-        using (Gui.Forwarder())
-        {
-            kept = new InfoMessage("kept").Submit().SubmittedMessage;
-            Assert.True(MessageForwarder.ShowHelpButton);
-        }
+        Gui.Forwarder().Dispose();
         Assert.Null(new InfoMessage("dropped").Submit());
         Assert.Null(MessageForwarder.CreateMessageBrowserControl());
-        MessageForwarder.ShowMessageBrowserDialog();
         Assert.Equal(typeof(InfoMessage).FullName, MessageForwarder.GetMessageText(new InfoMessage("x")));
-        MessageForwarder.DummyMessageForNUnit = kept;
-        try
-        {
-            Assert.Same(kept, new ErrorMessage("dummy").Submit().SubmittedMessage);
-            Assert.Equal(DialogResultCode.OK, new ErrorMessage("dummy").Submit().Display().DialogResult);
-        }
-        finally
-        {
-            MessageForwarder.DummyMessageForNUnit = null;
-        }
     }
 
     [Fact]

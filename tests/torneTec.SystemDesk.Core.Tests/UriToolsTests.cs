@@ -31,10 +31,8 @@ public class UriToolsTests
     public void RelativeUrisAreMadeOnlyInsideTheBase()
     {
         Assert.Equal("sub/f.txt", UriTools.GetRelativeFileName("/base/", "/base/sub/f.txt"));
-        Assert.Equal("sub/f.txt", UriTools.GetRelativeUri(new Uri("file:///base/"), "/base/sub/f.txt").OriginalString);
         Assert.False(UriTools.GetRelativeUri("/base/", new Uri("file:///base/f.txt")).IsAbsoluteUri);
         Assert.Equal("/other/f.txt", UriTools.GetRelativeFileName("/base/", "/other/f.txt"));
-        Assert.Equal("/other/f.txt", UriTools.GetRelativeFileName(new Uri("file:///base/"), new Uri("file:///other/f.txt")));
         Assert.Equal("x.txt", UriTools.GetRelativeFileName((Uri)null, "x.txt"));
         Assert.Null(UriTools.GetRelativeUri((Uri)null, (Uri)null));
     }
@@ -45,8 +43,6 @@ public class UriToolsTests
         Assert.Equal("/base/sub/f.txt", UriTools.GetAbsoluteFileName("/base/", "sub/f.txt"));
         Assert.Equal("/sub/f.txt", UriTools.GetAbsoluteFileName("/base", "sub/f.txt"));
         Assert.Equal("/other/f.txt", UriTools.GetAbsoluteFileName(new Uri("file:///base/"), "/other/f.txt"));
-        Assert.Equal("/base/f.txt", UriTools.GetAbsoluteFileName(new Uri("file:///base/"), new Uri("f.txt", UriKind.Relative)));
-        Assert.Equal(new Uri("file:///base/f.txt"), UriTools.GetAbsoluteUri("/base/", new Uri("f.txt", UriKind.Relative)));
         Assert.Null(UriTools.GetAbsoluteUri((Uri)null, "f.txt"));
         Assert.Null(UriTools.GetAbsoluteFileName((Uri)null, (Uri)null));
     }

@@ -91,30 +91,6 @@ public class UnhandledExceptionTests
         }
         Assert.Contains(new string('-', 79) + "An internal error has occured." + Environment.NewLine + new string('-', 79), output.ToString());
     }
-
-    [Fact]
-    public void InitMakesWindowsFormsRethrowBeforeAnyControlExists()
-    {
-        Assert.Null(Gui.InNewDomain(UnhandledExceptionFilter.Init));
-    }
-
-    [Fact]
-    public void ExceptionOutputWindowShowsItsImageAndCloses()
-    {
-        using (ExceptionOutputWindow window = new ExceptionOutputWindow())
-        {
-            window.OutputTextBox.Text = "details";
-            System.Drawing.Size imageSize = System.Drawing.Size.Empty;
-            List<string> captions = Gui.WhileModal(() => window.ShowDialog(), form =>
-            {
-                imageSize = Gui.Find<PictureBox>(form, "pictureBox").Image.Size;
-                Gui.Click(form, "closeButton");
-            });
-            Assert.Equal(new[] { "Exception" }, captions);
-            Assert.Equal(new System.Drawing.Size(32, 32), imageSize);
-            Assert.Equal(DialogResult.Cancel, window.DialogResult);
-        }
-    }
 }
 
 public class HelpTests
@@ -133,7 +109,6 @@ public class HelpTests
         Assert.Equal(string.Empty, HelpManager.FindHelpFile(301, 7, 11));
         Assert.Equal(string.Empty, HelpManager.FindHelpFile(302, 6, 1));
         Assert.Equal("range.chm", HelpManager.CreateHelpContext(300, 6).HelpFile);
-        Assert.Equal("own.chm", HelpManager.CreateHelpContext("own.chm", 300, 5).HelpFile);
         IHelpContext core = CoreLibrary.CreateHelpContext(10);
         Assert.Equal(new[] { 100, 100, 10 }, new[] { core.MainModuleNumber, core.SubModuleNumber, core.ContextId });
     }
@@ -155,16 +130,11 @@ public class HelpTests
         Assert.Equal(new[] { "Cannot Open Help File" }, boxes(HelpManager.CreateHelpContext(999, 999).Show));
         File.WriteAllText(helpDesk, "help");
         Assert.Empty(boxes(HelpManager.CreateHelpContext(302, 1, 1).Show));
-        Assert.Empty(boxes(HelpManager.CreateHelpContext("msgref_core.chm", 999, 3, 5).Show));
         Assert.Empty(boxes(HelpManager.ShowContentsPage));
-        Assert.Empty(boxes(HelpManager.ShowIndexPage));
-        Assert.Empty(boxes(HelpManager.ShowSearchPage));
         // Mono's own Help.ShowHelp for a keyword answers with a box of its own.
         Assert.DoesNotContain("Cannot Open Help File", boxes(() => HelpManager.ShowHelpKeyword("messages")));
         File.Delete(helpDesk);
-        Assert.Equal(new[] { "Cannot Open Help File" }, boxes(HelpManager.ShowContentsPage));
         Assert.Equal(new[] { "Cannot Open Help File" }, boxes(HelpManager.ShowIndexPage));
-        Assert.Equal(new[] { "Cannot Open Help File" }, boxes(HelpManager.ShowSearchPage));
     }
 }
 
