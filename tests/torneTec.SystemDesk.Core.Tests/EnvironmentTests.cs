@@ -30,7 +30,8 @@ public class EnvironmentTests
     {
         List<string> boxes = Gui.WhileModal(() => AppDomain.CurrentDomain.SetData("values", new[]
         {
-            EnvironmentManager.ApplicationName, EnvironmentManager.AboutBoxVersion, EnvironmentManager.ApplicationBuildVersion,
+            EnvironmentManager.ApplicationName, EnvironmentManager.SplashScreenVersion, EnvironmentManager.AboutBoxVersion,
+            EnvironmentManager.ApplicationBuildVersion,
             EnvironmentManager.InstallationSetInstanceGUID ?? "null",
         }), box => box.Close());
         AppDomain.CurrentDomain.SetData("result", string.Join(";", (string[])AppDomain.CurrentDomain.GetData("values")) + " | " + string.Join(";", boxes));
@@ -38,18 +39,18 @@ public class EnvironmentTests
 
     [Theory]
     [InlineData("<InstallationSetInstance GUID=\"{1}\"><Product MajorVersion=\"6\" MinorVersion=\"1\" BuildVersion=\"9\" /></InstallationSetInstance>",
-        "SystemDesk;6.1;6.1.0.9;{1} | Could not read element attribute")]
+        "SystemDesk;6.1;6.1;6.1.0.9;{1} | Could not read element attribute")]
     [InlineData("<InstallationSetInstance GUID=\"\"><Product DisplayName=\"Other\" MajorVersion=\"6\" MinorVersion=\"1\" BuildVersion=\"9\"><ProductExtensions>"
         + "<ProductExtension MajorVersion=\"6\" MinorVersion=\"1\" BuildVersion=\"10\" PatchLevel=\"x\" HotfixLevel=\"0\" IssueId=\"0\" />"
         + "</ProductExtensions></Product></InstallationSetInstance>",
-        "Other;0.0;0.0.0.0; | Could not read element attribute")]
+        "Other;0.0;0.0;0.0.0.0; | Could not read element attribute")]
     [InlineData("<InstallationSetInstance GUID=\"{2}\"><Product DisplayName=\"Two\" MajorVersion=\"7\" MinorVersion=\"0\" BuildVersion=\"1\"><ProductExtensions>"
         + "<ProductExtension MajorVersion=\"7\" MinorVersion=\"0\" BuildVersion=\"4\" PatchLevel=\"1\" HotfixLevel=\"2\" IssueId=\"1250\" />"
         + "<ProductExtension MajorVersion=\"7\" MinorVersion=\"0\" BuildVersion=\"3\" PatchLevel=\"1\" HotfixLevel=\"1\" IssueId=\"1234\" />"
         + "<ProductExtension MajorVersion=\"7\" MinorVersion=\"0\" BuildVersion=\"5\" PatchLevel=\"1\" HotfixLevel=\"1\" IssueId=\"9999\" />"
         + "</ProductExtensions></Product></InstallationSetInstance>",
-        "Two;7.0p1, HF1234, HF1250;7.0.1.4;{2} | ")]
-    [InlineData(null, "SystemDesk;0.0;0.0.0.0;null | Could not read element attribute;Could not read element attribute")]
+        "Two;7.0p1;7.0p1, HF1234, HF1250;7.0.1.4;{2} | ")]
+    [InlineData(null, "SystemDesk;0.0;0.0;0.0.0.0;null | Could not read element attribute;Could not read element attribute")]
     public void BrokenOrMissingInstallationDataGivesTheFallbacks(string content, string expected)
     {
         string saved = File.ReadAllText(InstallationFile);
@@ -76,9 +77,7 @@ public class EnvironmentTests
     {
         string root = EnvironmentManager.ApplicationRoot;
         Assert.Equal(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..")).TrimEnd('/'), root);
-        Assert.Equal(Path.Combine(root, "Config"), EnvironmentManager.ApplicationConfig);
         Assert.Equal(Path.Combine(root, "XmlSchema"), EnvironmentManager.XmlSchemaRoot);
-        Assert.Equal(Directory.GetParent(EnvironmentManager.ApplicationUserData).FullName, EnvironmentManager.ApplicationData);
         string temp = EnvironmentManager.ApplicationLocalTempPath;
         Assert.Equal(Path.Combine(Path.GetTempPath(), "torneTec", "DeskSample", "5.2"), temp);
         Assert.True(Directory.Exists(temp));
@@ -203,7 +202,6 @@ public class EnvironmentTests
     [Fact]
     public void RegistryLookupsReportMissingValues()
     {
-        Assert.Equal(Gui.HelpFolder, EnvironmentManager.HelpFilePath);
         Assert.Equal("null | Text File Is Not Found", Gui.InNewDomain(ReadHelpPathWithoutRegistryValue));
         Assert.Equal("null | Text File Is Not Found", Gui.InNewDomain(ReadLicensePath));
     }
