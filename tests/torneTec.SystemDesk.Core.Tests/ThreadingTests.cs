@@ -29,49 +29,43 @@ public class ThreadingTests
         Assert.Equal(1, created);
     }
 
-    [Fact]
-    public void MainThreadInvokerRunsDelegatesOnTheCallerOutsideSystemDesk()
+    [Theory]
+    [InlineData("tests", "caller,caller,caller")]
+    [InlineData("SystemDesk tests", "ui,ui,ui")]
+    public void MainThreadInvokerMarshalsToTheUiThreadOnlyInSystemDesk(string domainName, string expected)
     {
-        MainThreadInvoker.Init();
-        int caller = Thread.CurrentThread.ManagedThreadId;
-        List<int> threads = new List<int>();
-        MainThreadInvoker.Invoke(new Action(() => threads.Add(Thread.CurrentThread.ManagedThreadId)));
-        MainThreadInvoker.BeginInvoke(new Action(() => threads.Add(Thread.CurrentThread.ManagedThreadId)));
-        MainThreadInvoker.Invoke(new Action<int>(value => threads.Add(value)), 42);
-        Assert.Equal(new[] { caller, caller, 42 }, threads);
+        Assert.Equal(expected, Gui.InNewDomain(InvokeWhileTheUiThreadRuns, domainName));
     }
 
-    [Fact]
-    public void MainThreadInvokerMarshalsToTheUiThreadInSystemDesk()
-    {
-        Assert.Equal("marshalled", Gui.InNewDomain(MarshalInSystemDeskDomain, "SystemDesk tests"));
-    }
-
-    private static void MarshalInSystemDeskDomain()
+    /// <summary>Calls the invoker from this thread while another thread, which ran Init, runs its message loop.</summary>
+    private static void InvokeWhileTheUiThreadRuns()
     {
         ManualResetEvent ready = new ManualResetEvent(false);
         int uiThread = 0;
-        Thread ui = new Thread(() =>
+        SynchronizationContext ui = null;
+        Thread uiLoop = new Thread(() =>
         {
             uiThread = Thread.CurrentThread.ManagedThreadId;
             MainThreadInvoker.Init();
+            ui = SynchronizationContext.Current;
             ready.Set();
             Application.Run();
         });
-        ui.SetApartmentState(ApartmentState.STA);
-        ui.Start();
+        uiLoop.SetApartmentState(ApartmentState.STA);
+        uiLoop.Start();
         ready.WaitOne();
-        int invoked = 0, begun = 0, withArgument = 0;
-        MainThreadInvoker.Invoke(new Action(() => invoked = Thread.CurrentThread.ManagedThreadId));
-        MainThreadInvoker.Invoke(new Action<int>(value => withArgument = value + Thread.CurrentThread.ManagedThreadId), 1000);
+        int caller = Thread.CurrentThread.ManagedThreadId;
+        Func<string> where = () => Thread.CurrentThread.ManagedThreadId == uiThread ? "ui"
+            : Thread.CurrentThread.ManagedThreadId == caller ? "caller" : "other";
+        List<string> threads = new List<string>();
+        MainThreadInvoker.Invoke(new Action(() => threads.Add(where())));
+        MainThreadInvoker.Invoke(new Action<List<string>>(list => list.Add(where())), threads);
         ManualResetEvent done = new ManualResetEvent(false);
-        MainThreadInvoker.BeginInvoke(new Action(() => { begun = Thread.CurrentThread.ManagedThreadId; done.Set(); }));
+        MainThreadInvoker.BeginInvoke(new Action(() => { threads.Add(where()); done.Set(); }));
         done.WaitOne(10000);
-        MainThreadInvoker.Invoke(new Action(Application.ExitThread));
-        ui.Join(10000);
-        bool marshalled = invoked == uiThread && begun == uiThread && withArgument == uiThread + 1000
-            && uiThread != Thread.CurrentThread.ManagedThreadId;
-        AppDomain.CurrentDomain.SetData("result", marshalled ? "marshalled" : "ran on " + invoked + "/" + begun + ", ui " + uiThread);
+        ui.Post(state => Application.ExitThread(), null);
+        uiLoop.Join(10000);
+        AppDomain.CurrentDomain.SetData("result", string.Join(",", threads));
     }
 }
 
@@ -81,7 +75,7 @@ public class UserTransactionTests
     public void NestedTransactionsFireTheirEventsInOrder()
     {
         List<string> events = new List<string>();
-        UserTransactionManager.UserTransactionHandler started = t => events.Add("started " + t.Level);
+        UserTransactionManager.UserTransactionHandler started = t => events.Add("started " + t.Level + " " + UserTransactionManager.Transactions.Count);
         UserTransactionManager.UserTransactionHandler userStarted = t => events.Add("user started " + t.Level);
         UserTransactionManager.UserTransactionHandler readWriteStarted = t => events.Add("rw started " + t.Level);
         UserTransactionManager.UserTransactionHandler finished = t => events.Add("finished " + t.Level + " " + UserTransactionManager.Transactions.Count);
@@ -116,7 +110,7 @@ public class UserTransactionTests
         }
         Assert.Equal(new[]
         {
-            "started 0", "user started 0", "rw started 0", "started 1",
+            "started 0 1", "user started 0", "rw started 0", "started 1 2",
             "finished 1 1", "finished 0 0", "user finished 0", "rw finished 0"
         }, events);
     }
