@@ -330,14 +330,17 @@ namespace torneTec.SystemDesk.Core
         {
             int thnr = Thread.CurrentThread.ManagedThreadId;
             Stack<IMessage> messages;
-            if (currentThreadDictionary.ContainsKey(thnr))
+            lock (currentThreadDictionary)
             {
-                messages = currentThreadDictionary[thnr];
-            }
-            else
-            {
-                messages = new Stack<IMessage>();
-                currentThreadDictionary.Add(thnr, messages);
+                if (currentThreadDictionary.ContainsKey(thnr))
+                {
+                    messages = currentThreadDictionary[thnr];
+                }
+                else
+                {
+                    messages = new Stack<IMessage>();
+                    currentThreadDictionary.Add(thnr, messages);
+                }
             }
 
             return messages;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.Enumerations;
@@ -106,6 +107,37 @@ public class MessageForwarderTests
             new InfoMessage("absent").Submit().RemoveContext();
             Assert.Null(MessageForwarder.GetContextMessage());
             MessageForwarder.RemoveContext();
+        }
+    }
+
+    [Fact]
+    public void ThreadsThatStartTogetherKeepTheirOwnContexts()
+    {
+        using (Gui.Forwarder())
+        {
+            SubmittedMessageAdapter context = new InfoMessage("context").Submit();
+            int lost = 0;
+            for (int round = 0; round < 20; round++)
+            {
+                using (Barrier barrier = new Barrier(16))
+                {
+                    List<Thread> threads = Enumerable.Range(0, 16).Select(i => new Thread(() =>
+                    {
+                        barrier.SignalAndWait();
+                        Exception failed = Record.Exception(() => context.SetAsContext());
+                        barrier.SignalAndWait();
+                        SubmittedMessageAdapter own = null;
+                        failed = failed ?? Record.Exception(() => { own = MessageForwarder.GetContextMessage(); MessageForwarder.RemoveContext(); });
+                        if (failed != null || own == null)
+                        {
+                            Interlocked.Increment(ref lost);
+                        }
+                    })).ToList();
+                    threads.ForEach(thread => thread.Start());
+                    threads.ForEach(thread => thread.Join());
+                }
+            }
+            Assert.Equal(0, lost);
         }
     }
 
