@@ -18,7 +18,6 @@ namespace torneTec.SystemDesk.Core.Messages
             this.MainModuleNumber = 100;
             this.SubModuleNumber = 100;
             this.MessageCode = 1030;
-            MessageCode = 1;
             this.DialogFormat = DialogFormat.OK;
         }
 

@@ -24,6 +24,8 @@ public class MessageForwarderTests
             Assert.Equal("Warning(100,100,1305) The file \"/f\" could not be found.", submitted.MessageIdentifier + " " + submitted.MessageText);
             Assert.Equal(submitted.MessageText, MessageForwarder.GetMessageText(message));
             Assert.Equal("Core", submitted.SubmittedMessage.Data.ModuleName);
+            Assert.Equal("Info(100,100,1020)", new InfoMessage().Submit().MessageIdentifier);
+            Assert.Equal("Question(100,100,1030)", new QuestionMessage().Submit().MessageIdentifier);
         }
     }
 
