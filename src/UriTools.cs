@@ -173,7 +173,7 @@ namespace torneTec.SystemDesk.Core
                     try
                     {
                         // first check if path is a dir itself
-                        if ((File.GetAttributes(path) & FileAttributes.Directory) != 0)
+                        if (Directory.Exists(path))
                         {
                             pathIsDirectory = true;
                         }

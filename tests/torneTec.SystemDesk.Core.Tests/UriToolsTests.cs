@@ -52,6 +52,7 @@ public class UriToolsTests
     {
         string folder = TestPaths.NewFolder();
         Assert.Equal(folder + @"\", UriTools.GetDirectoryWithBackSlashEnding(folder));
+        Assert.Equal(folder + @"/new\", UriTools.GetDirectoryWithBackSlashEnding(folder + "/new"));
         Assert.Equal(@"/work\", UriTools.GetDirectoryWithBackSlashEnding("/work/b.txt"));
         Assert.Equal(string.Empty, UriTools.GetDirectoryWithBackSlashEnding(null));
         Assert.Equal("/work/", UriTools.GetFileFromUri(UriTools.GetDirectoryUri("/work/b.txt")).Replace('\\', '/'));
