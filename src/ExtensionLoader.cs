@@ -253,11 +253,11 @@ namespace torneTec.SystemDesk.Core {
         }
         else {
           //be on the save side - check if we received a directory instead of a filter (glob)
-          string check = Path.Combine(EnvironmentManager.ApplicationRoot, "Bin", pathEnd);
-          // A last segment that names an existing Bin subfolder is taken as the directory. In that
-          // case only the last segment is kept, and earlier segments are dropped.
+          string check = Path.Combine(EnvironmentManager.ApplicationRoot, "Bin", glob);
+          // A glob that names an existing folder under Bin, with all its segments, is taken as
+          // the directory.
           if (Directory.Exists(check)) {
-            dir = pathEnd;
+            dir = glob;
           }
           else {
             //this is a filter (glob)

@@ -59,13 +59,15 @@ public class NeedyHost
 
 public class ExtensionLoaderTests
 {
-    /// <summary>Plug-in folders under &lt;root&gt;\Bin holding a copy of the assembly with the exports.</summary>
+    /// <summary>Plug-in folders under &lt;root&gt;\Bin (one nested) holding a copy of the assembly with the exports.</summary>
     static ExtensionLoaderTests()
     {
         string bin = Path.Combine(EnvironmentManager.ApplicationRoot, "Bin");
         string plugins = Path.Combine(bin, "Plugins");
         Directory.CreateDirectory(plugins);
         File.Copy(typeof(EnglishGreeter).Assembly.Location, Path.Combine(plugins, "Greeters.dll"), true);
+        Directory.CreateDirectory(Path.Combine(plugins, "Nested"));
+        File.Copy(typeof(EnglishGreeter).Assembly.Location, Path.Combine(plugins, "Nested", "NestedGreeters.dll"), true);
         File.Copy(typeof(EnglishGreeter).Assembly.Location, Path.Combine(bin, "TopGreeters.dll"), true);
     }
 
@@ -79,6 +81,7 @@ public class ExtensionLoaderTests
     {
         Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Plugins/*.dll")));
         Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Plugins")));
+        Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Plugins/Nested")));
         Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("TopGreeters.dll")));
         Assert.Equal("de,en", Languages(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Top*")));
         Assert.Empty(ExtensionLoader.LoadExtensions<IGreeter, IGreeterMetadata>("Plugins/Other*"));
