@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Web;
 
 namespace torneTec.SystemDesk.Core
 {
@@ -27,7 +26,7 @@ namespace torneTec.SystemDesk.Core
             try
             {
                 // do additional URL decoding
-                fileName = HttpUtility.UrlDecode(fileName);
+                fileName = Uri.UnescapeDataString(fileName);
 
                 // create file uri
                 fileUri = new Uri(fileName, UriKind.RelativeOrAbsolute);
@@ -123,7 +122,7 @@ namespace torneTec.SystemDesk.Core
                     }
 
                     // do additional URL decoding
-                    fileName = HttpUtility.UrlDecode(fileName);
+                    fileName = Uri.UnescapeDataString(fileName);
 
                     // Hack: Avoid that LocalPath is the string "\".
                     if (fileName == @"\")

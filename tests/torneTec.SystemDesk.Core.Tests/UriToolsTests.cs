@@ -11,6 +11,8 @@ public class UriToolsTests
         Uri uri = UriTools.GetFileUri("/work/my%20file.txt");
         Assert.True(uri.IsAbsoluteUri && uri.IsFile);
         Assert.Equal("/work/my file.txt", UriTools.GetFileFromUri(uri));
+        Assert.Equal("file:///work/a+b.txt", UriTools.GetFileUri("/work/a+b.txt").AbsoluteUri);
+        Assert.Equal("/work/a+b.txt", UriTools.GetFileFromUri(new Uri("file:///work/a+b.txt")));
         Assert.Equal("http://example.org/a", UriTools.GetFileFromUri(new Uri("http://example.org/a")));
         Assert.Equal("sub/f.txt", UriTools.GetFileFromUri(UriTools.GetFileUri("sub/f.txt")));
         Assert.Null(UriTools.GetFileFromUri(null));
