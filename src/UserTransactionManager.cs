@@ -176,8 +176,16 @@ namespace torneTec.SystemDesk.Core
             UserTransaction transaction = new UserTransaction(name, level, type);
             UserTransactionManager.Transactions.Add(transaction);
             // The events fire only after the add, so handlers already see the new transaction in
-            // Transactions.
-            UserTransactionManager.FireTransactionHasStartedEvents(transaction);
+            // Transactions; if a handler throws, the transaction is taken out again.
+            try
+            {
+                UserTransactionManager.FireTransactionHasStartedEvents(transaction);
+            }
+            catch
+            {
+                UserTransactionManager.Transactions.Remove(transaction);
+                throw;
+            }
             return transaction;
         }
     }

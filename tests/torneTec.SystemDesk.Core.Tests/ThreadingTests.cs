@@ -136,6 +136,26 @@ public class UserTransactionTests
     }
 
     [Fact]
+    public void AStartHandlerThatThrowsLeavesNoTransactionBehind()
+    {
+        UserTransactionManager.UserTransactionHandler refuse = t => { throw new InvalidOperationException("refused"); };
+        using (UserTransactionManager.CreateTransaction("outer"))
+        {
+            UserTransactionManager.TransactionStarted += refuse;
+            try
+            {
+                Assert.Throws<InvalidOperationException>(() => UserTransactionManager.CreateTransaction("inner"));
+            }
+            finally
+            {
+                UserTransactionManager.TransactionStarted -= refuse;
+            }
+            Assert.Single(UserTransactionManager.Transactions);
+        }
+        Assert.Empty(UserTransactionManager.Transactions);
+    }
+
+    [Fact]
     public void DisposingOutOfOrderThrowsAndKeepsTheTransaction()
     {
         UserTransaction outer = UserTransactionManager.CreateTransaction("outer");
