@@ -55,20 +55,21 @@ namespace torneTec.SystemDesk.Core.Logging {
 
     /// <summary>
     /// Sources are cached per helper, so per thread. The monitor's listeners are attached only when
-    /// this helper first sees the category, and later monitors of the same category add none.
+    /// the category's source is first created, and later monitors of the same category add none.
     /// </summary>
     private LogSource GetLogSource(string category, ILoggingMonitor monitor) {
       LogSource current;
       if (!this.writer.TryGetValue(category, out current)) {
-        // A source already registered globally is reused and gets this thread's listeners added on
-        // top, so a listener can be attached more than once.
-        if (!Logger.Writer.TraceSources.TryGetValue(category, out current)) {
-          current = new LogSource("SystemDeskLogSource");
-          Logger.Writer.TraceSources.Add(category, current);
-        }
-        current.AutoFlush = true;
-        foreach (TraceListener listener in monitor.Listener) {
-          current.Listeners.Add(listener);
+        // A source already registered globally, by this or another thread, is reused as it is.
+        lock (Logger.Writer.TraceSources) {
+          if (!Logger.Writer.TraceSources.TryGetValue(category, out current)) {
+            current = new LogSource("SystemDeskLogSource");
+            Logger.Writer.TraceSources.Add(category, current);
+            current.AutoFlush = true;
+            foreach (TraceListener listener in monitor.Listener) {
+              current.Listeners.Add(listener);
+            }
+          }
         }
         this.writer.Add(category, current);
       }

@@ -166,6 +166,28 @@ public class PerformanceLoggingTests
     }
 
     [Fact]
+    public void ThreadsLoggingTheSameCategoryWriteEachEntryOnce()
+    {
+        DateTime before = DateTime.Now.AddSeconds(-1);
+        Guid id = Guid.Empty;
+        for (int run = 0; run < 2; run++)
+        {
+            Thread thread = new Thread(() =>
+            {
+                using (ILoggingMonitor monitor = LoggingMonitor.GetInstance<PerformanceLoggingMonitor>("run"))
+                {
+                    id = monitor.ActivityID;
+                }
+            });
+            thread.Start();
+            thread.Join();
+        }
+        string text = string.Concat(new DirectoryInfo(Path.GetTempPath()).GetFiles("*SDLog_PerformanceTest_*_135.log")
+            .Where(f => f.LastWriteTime >= before).Select(f => ReadShared(f.FullName)));
+        Assert.Equal(2, Regex.Matches(text, Regex.Escape("<ActivityId>" + id.ToString("B"))).Count);
+    }
+
+    [Fact]
     public void MonitorsWithoutLoggingStaySilentAndStopsOutOfOrderThrow()
     {
         Exception outOfOrder = null;
