@@ -10,7 +10,7 @@ namespace torneTec.SystemDesk.Core.Exceptions {
     /// <param name="poppedTransaction">The popped transaction</param>
     public TransactionMismatchException(UserTransaction currentTransaction, UserTransaction poppedTransaction)
       : base(string.Format("Trying to pop transaction {0} : {1} while in transaction {2} : {3}",
-          currentTransaction.Level, currentTransaction.Name, poppedTransaction.Level, poppedTransaction.Name)) {
+          poppedTransaction.Level, poppedTransaction.Name, currentTransaction.Level, currentTransaction.Name)) {
     }
   }
 }

@@ -162,7 +162,7 @@ public class UserTransactionTests
         UserTransaction inner = UserTransactionManager.CreateTransaction("inner");
         Exception exception = Assert.ThrowsAny<Exception>(() => outer.Dispose());
         Assert.Equal("TransactionMismatchException", exception.GetType().Name);
-        Assert.Equal("Trying to pop transaction 1 : inner while in transaction 0 : outer", exception.Message);
+        Assert.Equal("Trying to pop transaction 0 : outer while in transaction 1 : inner", exception.Message);
         Assert.Equal(2, UserTransactionManager.Transactions.Count);
         inner.Dispose();
         outer.Dispose();
