@@ -145,7 +145,7 @@ namespace torneTec.SystemDesk.Core
         {
             // Frame 1 is the method that called CreateTransaction and frame 2 is its caller;
             // inlining or a call from the entry method can leave frame 2 without a method and make
-            // GetMethod null.
+            // GetMethod null, which leaves its part of the name empty.
             StackFrame createdBy = new StackFrame(1);
             MethodBase createdByMethod = createdBy.GetMethod();
             StackFrame calledBy = new StackFrame(2);
@@ -156,8 +156,8 @@ namespace torneTec.SystemDesk.Core
                 "Transaction from:\r\n=> {0}::{1}()\r\n==> {2}::{3}",
                 createdByMethod.DeclaringType,
                 createdByMethod.Name,
-                calledByMethod.DeclaringType,
-                calledByMethod.Name);
+                calledByMethod?.DeclaringType,
+                calledByMethod?.Name);
 
             return UserTransactionManager.CreateTransaction(transactionName, type);
         }
