@@ -145,6 +145,7 @@ namespace torneTec.SystemDesk.Core.Internal
         /// </summary>
         public void OpenFileMenuItemClick(object sender, System.EventArgs e)
         {
+            fileInfo.Refresh();
             if (fileInfo.Exists)
             {
                 Open(fileInfo.FullName);
@@ -153,6 +154,7 @@ namespace torneTec.SystemDesk.Core.Internal
 
         public void MakeWritableMenuItemClick(object sender, System.EventArgs e)
         {
+            fileInfo.Refresh();
             if (fileInfo.Exists && fileInfo.IsReadOnly)
             {
                 try
@@ -186,7 +188,7 @@ namespace torneTec.SystemDesk.Core.Internal
             {
                 try
                 {
-                    Process.Start(containingFolderInfo.FullName);
+                    Process.Start(containingFolderInfo.FullName)?.Dispose();
                 }
                 catch (System.Exception)
                 {
@@ -202,7 +204,7 @@ namespace torneTec.SystemDesk.Core.Internal
         {
             try
             {
-                Process.Start(name);
+                Process.Start(name)?.Dispose();
             }
             catch (Win32Exception)
             {
@@ -216,6 +218,7 @@ namespace torneTec.SystemDesk.Core.Internal
                     // The name is passed unquoted and appended directly to the arguments.
                     process.StartInfo.Arguments = "shell32.dll,OpenAs_RunDLL " + name;
                     process.Start();
+                    process.Dispose();
                 }
             }
             catch (System.Exception ex)
