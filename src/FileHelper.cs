@@ -212,7 +212,7 @@ namespace torneTec.SystemDesk.Core
                 {
                     // Process.Start goes through the shell, so a URL or a document opens in the
                     // program registered for it.
-                    Process.Start(absolutePath);
+                    Process.Start(absolutePath)?.Dispose();
                 }
                 else
                 {
