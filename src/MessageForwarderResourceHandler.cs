@@ -20,9 +20,11 @@ namespace torneTec.SystemDesk.Core
 		/// </summary>
 		private static ITextResourceContainer textResourceContainer;
 		/// <summary>
-		/// Built once, from the path passed on the first call of the two-argument overload.
+		/// Built from the path passed to the two-argument overload, and built anew when a call
+		/// passes another path.
 		/// </summary>
 		private static ITextResourceContainer textResourceContainer2;
+		private static string textResourceContainer2Path;
 
 		/// <summary>
 		/// Resolves the English text for the message's main module, submodule and code, then fills
@@ -63,10 +65,11 @@ namespace torneTec.SystemDesk.Core
 		/// </summary>
 		public static string GetMessageText(RawMessage message, string messageResourceFilePath)
 		{
-			if (textResourceContainer2 == null)
+			if (textResourceContainer2 == null || textResourceContainer2Path != messageResourceFilePath)
 			{
 				textResourceContainer2 = TextResourceContainerFactory.Create();
 				textResourceContainer2.AddResourcePath(messageResourceFilePath, SearchOption.TopDirectoryOnly);
+				textResourceContainer2Path = messageResourceFilePath;
 			}
 
 			// no need to pass current application culture here - this message resource contains
