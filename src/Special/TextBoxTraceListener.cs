@@ -58,12 +58,13 @@ namespace torneTec.SystemDesk.Core.Special
         {
             DoAssert.IfArgumentNull(textBox, "textBox");
 
-            // GetInstance creates the only instance, so self and this are the same object.
-            self.textBox = textBox;
-
             // The delegates are cached so that BeginInvoke can run them on the box's UI thread.
+            // They are set before the box, so a writer that sees the box finds them set.
             appendText = textBox.AppendText;
             setText = SetText;
+
+            // GetInstance creates the only instance, so self and this are the same object.
+            self.textBox = textBox;
 
             // Buffered text replaces the box's current content. Off the UI thread this is posted
             // and happens later.
