@@ -190,6 +190,11 @@ namespace torneTec.SystemDesk.Core {
       catch (CompositionException ce) {
         throw new CompositionImportException(Core.Properties.Resources.ErrorWhileSatisfyingImports, ce);
       }
+      finally {
+        // The values are fresh instances, so the container and its catalog are no longer needed.
+        container.Dispose();
+        catalog.Dispose();
+      }
     }
 
     private static AggregateCatalog LoadCatalog(List<FilterDirPair> relativeDirectories, Assembly assembly) {
