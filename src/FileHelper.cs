@@ -35,7 +35,7 @@ namespace torneTec.SystemDesk.Core
         /// <summary>
         /// To be used, not to forget
         /// </summary>
-        private const int ERROR_FILE_NOT_FOUND_2 = 3;
+        private const int ERROR_PATH_NOT_FOUND = 3;
 
         /// <summary>
         /// To be used, not to forget
@@ -94,18 +94,18 @@ namespace torneTec.SystemDesk.Core
             // Only backslashes split the segments, so forward-slash input is treated as one
             // segment and usually gives no common prefix.
             string mainPath = absoluteMainPath.Trim('\\');
-            string[] mp = mainPath.Split('\\');
+            string[] mainPathParts = mainPath.Split('\\');
 
             string path = absolutePathToConvert.Trim('\\');
-            string[] p = path.Split('\\');
+            string[] pathParts = path.Split('\\');
 
             int same = 0;
 
-            for (int i = 0; i < Math.Min(mp.Length, p.Length); i++)
+            for (int i = 0; i < Math.Min(mainPathParts.Length, pathParts.Length); i++)
             {
                 // Segments are compared without regard to case, which matches how Windows compares
                 // paths.
-                if (!mp[i].ToLower().Equals(p[i].ToLower()))
+                if (!mainPathParts[i].ToLower().Equals(pathParts[i].ToLower()))
                 {
                     break;
                 }
@@ -124,7 +124,7 @@ namespace torneTec.SystemDesk.Core
 
             // One ".." is added for each remaining segment of the main path: from c:\a\b to
             // c:\a\c\f.txt gives "../c/f.txt".
-            for (int level = same; level < mp.Length; level++)
+            for (int level = same; level < mainPathParts.Length; level++)
             {
                 if (level > same)
                 {
@@ -144,12 +144,12 @@ namespace torneTec.SystemDesk.Core
                 relativePath = ".";
             }
 
-            for (int level = same; level < p.Length; level++)
+            for (int level = same; level < pathParts.Length; level++)
             {
                 // Target segments are joined with "/" even though the ".." parts use the platform
                 // separator, so results can mix both, for example "..\../x".
                 relativePath += "/";
-                relativePath += p[level];
+                relativePath += pathParts[level];
             }
 
             return relativePath;
@@ -231,7 +231,7 @@ namespace torneTec.SystemDesk.Core
                     new FileToOpenNotFoundMessage(absolutePath).Submit().
                                                                 Display();
                 }
-                else if (win32Exception.NativeErrorCode == ERROR_FILE_NOT_FOUND_2)
+                else if (win32Exception.NativeErrorCode == ERROR_PATH_NOT_FOUND)
                 {
                     new FileToOpenNotFoundMessage(absolutePath).Submit().
                                                                 Display();
