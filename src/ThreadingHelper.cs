@@ -16,7 +16,7 @@ namespace torneTec.SystemDesk.Core
         /// <summary>
         /// Used to store the objects for a specific thread.
         /// </summary>
-        static readonly IDictionary<int, T> treadSpecificObjects = new Dictionary<int, T>();
+        static readonly IDictionary<int, T> threadSpecificObjects = new Dictionary<int, T>();
 
         #endregion
 
@@ -42,12 +42,12 @@ namespace torneTec.SystemDesk.Core
             int threadId = Thread.CurrentThread.ManagedThreadId;
 
             T retVal;
-            lock (treadSpecificObjects)
+            lock (threadSpecificObjects)
             {
                 // When an entry exists, the factory is not called.
-                if (treadSpecificObjects.ContainsKey(threadId) == true)
+                if (threadSpecificObjects.ContainsKey(threadId) == true)
                 {
-                    retVal = treadSpecificObjects[threadId];
+                    retVal = threadSpecificObjects[threadId];
                 }
                 else
                 {
@@ -55,7 +55,7 @@ namespace torneTec.SystemDesk.Core
                     // thread, or the later Add for the same id throws. If it throws, nothing is
                     // stored.
                     retVal = createObjectFunc();
-                    treadSpecificObjects.Add(threadId, retVal);
+                    threadSpecificObjects.Add(threadId, retVal);
                 }
             }
 
