@@ -169,7 +169,7 @@ namespace torneTec.SystemDesk.Core
                 // the file; they only differ in which instance gets kept.
                 if (applicationSDVersion == null)
                 {
-                    applicationSDVersion = SDVersion.CreateFormInstallationSetInstance();
+                    applicationSDVersion = SDVersion.CreateFromInstallationSetInstance();
                 }
                 return applicationSDVersion;
             }
@@ -899,7 +899,7 @@ namespace torneTec.SystemDesk.Core
             }
             readonly List<SDExtensionVersion> extensionVersions = new List<SDExtensionVersion>();
 
-            public static SDVersion CreateFormInstallationSetInstance()
+            public static SDVersion CreateFromInstallationSetInstance()
             {
                 SDVersion result = new SDVersion();
                 try
