@@ -23,8 +23,8 @@ namespace torneTec.SystemDesk.Core
 		/// Built from the path passed to the two-argument overload, and built anew when a call
 		/// passes another path.
 		/// </summary>
-		private static ITextResourceContainer textResourceContainer2;
-		private static string textResourceContainer2Path;
+		private static ITextResourceContainer textResourceContainerForPath;
+		private static string resourcePathForContainer;
 
 		/// <summary>
 		/// Resolves the English text for the message's main module, submodule and code, then fills
@@ -65,17 +65,17 @@ namespace torneTec.SystemDesk.Core
 		/// </summary>
 		public static string GetMessageText(RawMessage message, string messageResourceFilePath)
 		{
-			if (textResourceContainer2 == null || textResourceContainer2Path != messageResourceFilePath)
+			if (textResourceContainerForPath == null || resourcePathForContainer != messageResourceFilePath)
 			{
-				textResourceContainer2 = TextResourceContainerFactory.Create();
-				textResourceContainer2.AddResourcePath(messageResourceFilePath, SearchOption.TopDirectoryOnly);
-				textResourceContainer2Path = messageResourceFilePath;
+				textResourceContainerForPath = TextResourceContainerFactory.Create();
+				textResourceContainerForPath.AddResourcePath(messageResourceFilePath, SearchOption.TopDirectoryOnly);
+				resourcePathForContainer = messageResourceFilePath;
 			}
 
 			// no need to pass current application culture here - this message resource contains
 			// English texts only! => MessageForwarder will resolve all content into the current 
 			// thread's culture possessing the messages adapted to the chosen language!
-			string messageText = textResourceContainer2.GetMessageText(
+			string messageText = textResourceContainerForPath.GetMessageText(
 				message.MainModuleNumber, message.SubModuleNumber, message.MessageCode,
 				new CultureInfo("en-US"));
 
