@@ -328,18 +328,18 @@ namespace torneTec.SystemDesk.Core
         /// </summary>
         private static Stack<IMessage> GetCurrentMessageStack()
         {
-            int thnr = Thread.CurrentThread.ManagedThreadId;
+            int threadId = Thread.CurrentThread.ManagedThreadId;
             Stack<IMessage> messages;
             lock (currentThreadDictionary)
             {
-                if (currentThreadDictionary.ContainsKey(thnr))
+                if (currentThreadDictionary.ContainsKey(threadId))
                 {
-                    messages = currentThreadDictionary[thnr];
+                    messages = currentThreadDictionary[threadId];
                 }
                 else
                 {
                     messages = new Stack<IMessage>();
-                    currentThreadDictionary.Add(thnr, messages);
+                    currentThreadDictionary.Add(threadId, messages);
                 }
             }
 
@@ -516,19 +516,19 @@ namespace torneTec.SystemDesk.Core
 
             ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
             contextMenuStrip.RenderMode = ToolStripRenderMode.System;
-            bool isKnowLinkType = false;
+            bool isKnownLinkType = false;
             // Every matching manager adds items to the same menu, not only the first match.
             foreach (IParameterLinkManager parameterLinkManager in parameterLinkManagers)
             {
                 if (parameterLinkManager.SupportsLinkType(linkType))
                 {
-                    isKnowLinkType = true;
+                    isKnownLinkType = true;
                     ParameterListItem item = ConvertParameterListItemRevert(linkData);
                     parameterLinkManager.AddContextMenuItems(message, item, contextMenuStrip);
                 }
             }
 
-            if (!isKnowLinkType)
+            if (!isKnownLinkType)
             {
                 return;
             }
@@ -794,12 +794,8 @@ namespace torneTec.SystemDesk.Core
             }
             if (messageHandlerIsInitialized && !CommandLineManager.BatchMode)
             {
-                // Equivalent to showTopMost || showDetails. Temporary settings are only applied
-                // and reset when one of them is set.
-                var topMost =
-                    showTopMost
-                        ? true
-                        : showDetails;
+                // Temporary settings are only applied and reset when one of them is set.
+                bool topMost = showTopMost || showDetails;
                 if (topMost)
                 {
                     prodInfo.DialogsTopMost = showTopMost;
