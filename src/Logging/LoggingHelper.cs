@@ -9,7 +9,7 @@ namespace torneTec.SystemDesk.Core.Logging {
   /// This class takes care of logging to the enterprise library as well as to the ILoggingMonitor object.
   /// </summary>
   public class LoggingHelper<T> : ILoggingHelper where T : class, ILoggingMonitor {
-    private readonly Dictionary<string, LogSource> writer = new Dictionary<string, LogSource>();
+    private readonly Dictionary<string, LogSource> logSources = new Dictionary<string, LogSource>();
 
     private readonly Stack<ILoggingMonitor> monitors = new Stack<ILoggingMonitor>();
     private static bool? useLogging = null;
@@ -59,7 +59,7 @@ namespace torneTec.SystemDesk.Core.Logging {
     /// </summary>
     private LogSource GetLogSource(string category, ILoggingMonitor monitor) {
       LogSource current;
-      if (!this.writer.TryGetValue(category, out current)) {
+      if (!this.logSources.TryGetValue(category, out current)) {
         // A source already registered globally, by this or another thread, is reused as it is.
         lock (Logger.Writer.TraceSources) {
           if (!Logger.Writer.TraceSources.TryGetValue(category, out current)) {
@@ -71,7 +71,7 @@ namespace torneTec.SystemDesk.Core.Logging {
             }
           }
         }
-        this.writer.Add(category, current);
+        this.logSources.Add(category, current);
       }
       return current;
     }
@@ -79,8 +79,6 @@ namespace torneTec.SystemDesk.Core.Logging {
     private void WriteLogEntry(ILoggingMonitor monitor, TraceEventType severity, Guid relatedActivityID) {
       LogSource logSource = this.GetLogSource(monitor.Category, monitor);
       if (logSource != null) {
-        Process currentProcess = Process.GetCurrentProcess();
-
         LogEntry entry = new LogEntry();
         entry.Categories.Add(monitor.Category);
 
