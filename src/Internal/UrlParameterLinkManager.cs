@@ -132,11 +132,11 @@ namespace torneTec.SystemDesk.Core.Internal
 
             if (containingFolderInfo != null)
             {
-                ToolStripMenuItem openFolderMenuItem = new ToolStripMenuItem();
-                openFolderMenuItem.Name = "OpenContainingFolderToolStripMenuItem";
-                openFolderMenuItem.Text = Resources.OpenContainingFolderCaption;
-                openFolderMenuItem.Click += OpenContainingFolderMenuItemClick;
-                contextMenuStrip.Items.Add(openFolderMenuItem);
+                ToolStripMenuItem openContainingFolderMenuItem = new ToolStripMenuItem();
+                openContainingFolderMenuItem.Name = "OpenContainingFolderToolStripMenuItem";
+                openContainingFolderMenuItem.Text = Resources.OpenContainingFolderCaption;
+                openContainingFolderMenuItem.Click += OpenContainingFolderMenuItemClick;
+                contextMenuStrip.Items.Add(openContainingFolderMenuItem);
             }
         }
 
