@@ -149,9 +149,9 @@ namespace torneTec.SystemDesk.Core {
     /// <param name="assembly"></param>
     public static IEnumerable<KeyValuePair<T, M>> LoadExtensionValues<T, M>(string glob = "", Assembly assembly = null) {
       //load from relative directories
-      FilterDirPair filterString = GetFilterDirPair(glob);
+      FilterDirPair filterDirPair = GetFilterDirPair(glob);
 
-      return LoadExtensionValues<T, M>(new List<FilterDirPair> { filterString }, assembly);
+      return LoadExtensionValues<T, M>(new List<FilterDirPair> { filterDirPair }, assembly);
     }
 
     /// <summary>
@@ -179,8 +179,8 @@ namespace torneTec.SystemDesk.Core {
 
       try {
         List<KeyValuePair<T, M>> list = new List<KeyValuePair<T, M>>();
-        List<Lazy<T, M>> l = container.GetExports<T, M>().ToList<Lazy<T, M>>();
-        foreach (Lazy<T, M> instance in l) {
+        List<Lazy<T, M>> exports = container.GetExports<T, M>().ToList<Lazy<T, M>>();
+        foreach (Lazy<T, M> instance in exports) {
           //to avoid singleton problems we create a new instance and leave the other one to the GC
           list.Add(new KeyValuePair<T, M>((T)System.Activator.CreateInstance(instance.Value.GetType()), instance.Metadata));
         }
