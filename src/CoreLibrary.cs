@@ -23,7 +23,9 @@ namespace torneTec.SystemDesk.Core {
     /// <remarks> It has to be unique. </remarks>
     public const int SubModuleNumber = 100;
 
-    /// <remarks> For testing purposes only. </remarks>
+    /// <summary>
+    /// The help context id of the message browser, shown by its help button and the F1 key.
+    /// </summary>
     internal const int MessageBrowserContextId = 10;
 
     /// <summary>

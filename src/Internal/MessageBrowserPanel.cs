@@ -38,7 +38,8 @@ namespace torneTec.SystemDesk.Core.Internal
 				{
 					// Created on first use with fixed numbers, module 100, sub module 100, context
 					// 10, which Show turns into topic 839270410.
-					f1HelpContext = HelpManager.CreateHelpContext(100, 100, 10);
+					f1HelpContext = HelpManager.CreateHelpContext(CoreLibrary.MainModuleNumber, CoreLibrary.SubModuleNumber,
+						CoreLibrary.MessageBrowserContextId);
 				}
 				return f1HelpContext;
 			}

@@ -13,9 +13,9 @@ namespace torneTec.SystemDesk.Core.Messages
             string applicationData)
             : base(Severity.SevereError)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1120;
             this.DialogFormat = DialogFormat.OK;
 

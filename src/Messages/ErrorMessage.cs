@@ -14,9 +14,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public ErrorMessage()
             : base(Severity.Error)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1050;
             this.DialogFormat = DialogFormat.OK;
         }
@@ -29,9 +29,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public ErrorMessage(string messageText)
             : base(Severity.Error)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1050;
             this.DialogFormat = DialogFormat.OK;
 
@@ -47,9 +47,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public ErrorMessage(string messageText, string linkInfo)
             : base(Severity.Error)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1050;
             this.DialogFormat = DialogFormat.OK;
 
@@ -66,9 +66,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public ErrorMessage(DialogFormat dialogFormat,string messageText)
             : base(Severity.Error)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1050;
             this.DialogFormat = dialogFormat;
 
@@ -86,9 +86,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public ErrorMessage(DialogFormat dialogFormat, string messageText,string linkInfo)
             : base(Severity.Error)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1050;
             this.DialogFormat = dialogFormat;
 

@@ -14,9 +14,9 @@ namespace torneTec.SystemDesk.Core.Messages
 		public FileOpenFailedMessage(string fullFileName)
 			: base(Severity.Error)
 		{
-			this.ModuleName = "Core";
-			this.MainModuleNumber = 100;
-			this.SubModuleNumber = 100;
+			this.ModuleName = CoreLibrary.ModuleName;
+			this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+			this.SubModuleNumber = CoreLibrary.SubModuleNumber;
 			this.MessageCode = 1313;
 			this.DialogFormat = DialogFormat.OK;
 

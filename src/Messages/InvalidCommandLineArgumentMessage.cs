@@ -13,9 +13,9 @@ namespace torneTec.SystemDesk.Core.Messages
             string argument)
             : base(Severity.Warning)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1305;
             this.DialogFormat = DialogFormat.OK;
 
@@ -35,9 +35,9 @@ namespace torneTec.SystemDesk.Core.Messages
             string argumentName)
             : base(Severity.Warning)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1300;
             this.DialogFormat = DialogFormat.OK;
 

@@ -12,9 +12,9 @@ namespace torneTec.SystemDesk.Core.Messages
             string argumentName)
 			: base(Severity.Warning)
 		{
-			this.ModuleName = "Core";
-			this.MainModuleNumber = 100;
-			this.SubModuleNumber = 100;
+			this.ModuleName = CoreLibrary.ModuleName;
+			this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+			this.SubModuleNumber = CoreLibrary.SubModuleNumber;
 			this.MessageCode = 1310;
 			this.DialogFormat = DialogFormat.OK;
 

@@ -13,9 +13,9 @@ namespace torneTec.SystemDesk.Core.Messages
             string projectRoot)
             : base(Severity.Error)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1130;
             this.DialogFormat = DialogFormat.OK;
 
@@ -46,9 +46,9 @@ namespace torneTec.SystemDesk.Core.Messages
             string projectRoot)
             : base(Severity.Info)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1135;
             this.DialogFormat = DialogFormat.OK;
 

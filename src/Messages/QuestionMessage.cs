@@ -14,9 +14,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public QuestionMessage()
             : base(Severity.Question)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1030;
             this.DialogFormat = DialogFormat.OK;
         }
@@ -29,9 +29,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public QuestionMessage(string messageText)
             : base(Severity.Question)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1030;
             this.DialogFormat = DialogFormat.OK;
 
@@ -47,9 +47,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public QuestionMessage(string messageText, string linkInfo)
             : base(Severity.Question)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1030;
             this.DialogFormat = DialogFormat.OK;
 
@@ -65,9 +65,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public QuestionMessage(DialogFormat dialogFormat, string messageText)
             : base(Severity.Question)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1030;
             this.DialogFormat = dialogFormat;
 
@@ -84,9 +84,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public QuestionMessage(DialogFormat dialogFormat, string messageText, string linkInfo)
             : base(Severity.Question)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1030;
             this.DialogFormat = dialogFormat;
 

@@ -13,9 +13,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public SevereErrorMessage()
             : base(Severity.SevereError)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1060;
             this.DialogFormat = DialogFormat.OK;
         }
@@ -28,9 +28,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public SevereErrorMessage(string messageText)
             : base(Severity.SevereError)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1060;
             this.DialogFormat = DialogFormat.OK;
 
@@ -46,9 +46,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public SevereErrorMessage(string messageText, string linkInfo)
             : base(Severity.SevereError)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1060;
             this.DialogFormat = DialogFormat.OK;
 
@@ -64,9 +64,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public SevereErrorMessage(DialogFormat dialogFormat, string messageText)
             : base(Severity.SevereError)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1060;
             this.DialogFormat = dialogFormat;
 
@@ -83,9 +83,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public SevereErrorMessage(DialogFormat dialogFormat, string messageText,string linkInfo)
             : base(Severity.SevereError)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1060;
             this.DialogFormat = dialogFormat;
 

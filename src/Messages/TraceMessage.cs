@@ -10,9 +10,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public TraceMessage()
             : base(Severity.Trace)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1010;
             this.DialogFormat = DialogFormat.OK;
         }
@@ -25,9 +25,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public TraceMessage(string messageText)
             : base(Severity.Trace)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1010;
             this.DialogFormat = DialogFormat.OK;
 
@@ -43,9 +43,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public TraceMessage(string messageText, string linkInfo)
             : base(Severity.Trace)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1010;
             this.DialogFormat = DialogFormat.OK;
 
@@ -61,9 +61,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public TraceMessage(DialogFormat dialogFormat, string messageText)
             : base(Severity.Trace)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1010;
             this.DialogFormat = dialogFormat;
 
@@ -80,9 +80,9 @@ namespace torneTec.SystemDesk.Core.Messages
         public TraceMessage(DialogFormat dialogFormat, string messageText, string linkInfo)
             : base(Severity.Trace)
         {
-            this.ModuleName = "Core";
-            this.MainModuleNumber = 100;
-            this.SubModuleNumber = 100;
+            this.ModuleName = CoreLibrary.ModuleName;
+            this.MainModuleNumber = CoreLibrary.MainModuleNumber;
+            this.SubModuleNumber = CoreLibrary.SubModuleNumber;
             this.MessageCode = 1010;
             this.DialogFormat = dialogFormat;
 
