@@ -685,12 +685,12 @@ namespace torneTec.SystemDesk.Core
         public static void SetupSystemDeskEnvironmentVariables()
         {
             // This is the equivalent to the torneTec environment variable
-            string var = ApplicationName.ToUpper() + "_ROOT";
-            Environment.SetEnvironmentVariable(var, ApplicationRoot);
+            string rootVariable = ApplicationName.ToUpper() + "_ROOT";
+            Environment.SetEnvironmentVariable(rootVariable, ApplicationRoot);
 
             // Need this also so there is no need to change python?
-            string cfgvar = ApplicationName.ToUpper() + "_CONFIG";
-            Environment.SetEnvironmentVariable(cfgvar, ApplicationConfig);
+            string configVariable = ApplicationName.ToUpper() + "_CONFIG";
+            Environment.SetEnvironmentVariable(configVariable, ApplicationConfig);
         }
 
         /// <summary>
