@@ -38,8 +38,7 @@ namespace torneTec.SystemDesk.Core.Internal
 				{
 					// Created on first use with fixed numbers, module 100, sub module 100, context
 					// 10, which Show turns into topic 839270410.
-					f1HelpContext = HelpManager.CreateHelpContext(CoreLibrary.MainModuleNumber, CoreLibrary.SubModuleNumber,
-						CoreLibrary.MessageBrowserContextId);
+					f1HelpContext = CoreLibrary.CreateHelpContext(CoreLibrary.MessageBrowserContextId);
 				}
 				return f1HelpContext;
 			}
